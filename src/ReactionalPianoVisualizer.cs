@@ -80,7 +80,7 @@ public class ReactionalPianoVisualizer : MonoBehaviour
         float time = 0.1f;
         MeshRenderer rend = keys[key].GetComponent<MeshRenderer>();
         // Sinks without both a pulse material and a colour entry are not shown.
-        if (instrument < pulseMaterials.Count && instrument < colors.Length - 1) {
+        if (instrument < pulseMaterials.Count && instrument < colors.Length) {
             pulseMaterials[instrument].color = colors[instrument];
             while (t < 1f) {
                 t += Time.deltaTime / time;
