@@ -127,6 +127,7 @@ public class JobTests
         Assert.Equal(new[] { "drums\nbass", "lead" }, made.Select(b => b.GetComponent<ButtonTrigger>().text.text));
         Assert.Equal(new Vector3(-1, 0, 0), made[1].localPosition);
         var material = made[0].GetComponent<Renderer>().material;
+        Host.Tick(Frame / 2);
         scene.Walk(made[0].position);
         Assert.Equal(1f, Control("part: drums,bass"));
         Assert.Equal(Color.yellow, material.GetColor("_Base_Color"));
@@ -277,7 +278,7 @@ public class JobTests
         SimulateJump.Instance.Jump();
         Assert.NotEqual(1f, Time.timeScale);
         Assert.Equal(Time.timeScale * 0.02f, Time.fixedDeltaTime, 5);
-        Assert.Equal(0f, jump.gO.transform.position.y, 3);
+        Assert.Equal((0f, 3.7f), (jump.gO.transform.position.y, MathF.Round(jump.gO.transform.position.z, 1)));
         scene.RunUntil(() => Time.timeScale == 1f, 2.5f);
         Assert.Equal(0.02f, Time.fixedDeltaTime);
         Assert.True(Math.Abs(Beat - MathF.Round(Beat)) < 0.05f);

@@ -140,8 +140,8 @@ public class RuleTests
     {
         var scene = new ExampleScene();
         var crate = scene.PushBox();
-        scene.Walk(new Vector3(140, 3, 0));
-        scene.Walk(new Vector3(140, 1.8f, 0));
+        scene.Walk(new Vector3(139, 2.6f, 0));
+        scene.Walk(new Vector3(139.2f, 1.8f, 0));
         Assert.Equal(Vector3.zero, crate.velocity);
         crate.gameObject.layer = 7;
         scene.Walk(new Vector3(138, 1, 0));
