@@ -31,13 +31,13 @@ public class ReactionalEngine : MonoBehaviour
             onBarBeat?.Invoke(to - beat, (int)beat / 4 + 1, (int)beat % 4 + 1);
         foreach (var note in engine.notes)
         {
-            Send(onNoteOn, from, to, note[0], note);
-            Send(onNoteOff, from, to, note[0] + 0.5, note);
+            Fire(onNoteOn, from, to, note[0], note);
+            Fire(onNoteOff, from, to, note[0] + 0.5, note);
         }
         engine.heard = to;
     }
 
-    void Send(Action<double, int, int, float, float> noteEvent, double from, double to, double at, float[] note)
+    void Fire(Action<double, int, int, float, float> noteEvent, double from, double to, double at, float[] note)
     {
         for (double t = at + Math.Ceiling((from - at) / engine.loop) * engine.loop; t <= to; t += engine.loop)
             if (t > from) noteEvent?.Invoke(t, (int)note[1], (int)note[2], note[3], note[4]);
