@@ -16,6 +16,7 @@ public class SimulateJump : MonoBehaviour
     public LineRenderer lineRenderer;
     public bool debugDisplay; 
     public static SimulateJump Instance { get; private set; }
+    Coroutine timeScaler;
     void Update()
     {
        
@@ -153,7 +154,9 @@ public class SimulateJump : MonoBehaviour
         // giving a time scale of about 0.67.
         var differenceFromArc = beatsToPlay /timeToLand;
 
-        StartCoroutine(TimeScaler(differenceFromArc, beatsToPlay));
+        // A newer jump takes over the time scale, so the older scaler mustn't reset it.
+        if (timeScaler != null) StopCoroutine(timeScaler);
+        timeScaler = StartCoroutine(TimeScaler(differenceFromArc, beatsToPlay));
         StartCoroutine(TextTimer(beatsToPlay));
     }
 

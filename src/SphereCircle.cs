@@ -85,7 +85,7 @@ public class SphereCircle : MonoBehaviour
         }
 
         sphere.transform.localScale = originalScale; // Reset to original scale
-        int index = System.Array.IndexOf(pulseCoroutines, this);
+        int index = spheres.IndexOf(sphere);
 
         if (index != -1)
         {

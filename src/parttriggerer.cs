@@ -24,7 +24,7 @@ public class parttriggerer : MonoBehaviour
         for (int n = 0; n < numControls; ++n)
         {
             var name = engine.GetControlName(theme, n);
-            if (name.Contains("part"))
+            if (name.Contains("part:"))
             {
                 // The text after "part:" becomes the label, e.g. "part:drums" gives "drums".
                 var ins = name.Split("part:")[1]; ;

@@ -223,6 +223,7 @@ public class JobTests
     {
         var scene = new ExampleScene();
         scene.PartTriggers();
+        scene.music.engine.tracks[0].controls.Add(new Reactional.Control { name = "counterpart", type = "parameter" });
         scene.Run(3.9f);
         Assert.Empty(GameObject.FindObjectsOfType<parttrigger>());
         scene.Run(0.2f);
@@ -266,6 +267,9 @@ public class JobTests
         Assert.Equal((1f, 0.2f), (key.r, MathF.Round(key.g, 3)));
         scene.RunUntil(() => Beat >= 3, 2f);
         Assert.True(piano.keys[51].GetComponent<MeshRenderer>().material.color.b < 0.5f);
+        piano.keys = piano.keys.Take(3).ToArray();
+        scene.RunUntil(() => Beat >= 4.1f, 2f);
+        Assert.Equal(Color.white, piano.keys[0].GetComponent<MeshRenderer>().material.color);
     }
 
     [Fact]
