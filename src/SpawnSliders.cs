@@ -45,12 +45,12 @@ public class SpawnSliders : MonoBehaviour
             go.GetComponentInChildren<Slider>().value = values[i];
             // i / 4 sets x (4 units apart) and i % 4 sets y (0.66 down), so the sixth slider (i =
             // 5) sits at (4, -0.66).
-            int slidersPerRow = 4; // You can adjust this as needed
-            int rowIndex = i / slidersPerRow;// Calculate the column index
-            int columnIndex = i % slidersPerRow;
+            int slidersPerColumn = 4; // You can adjust this as needed
+            int columnIndex = i / slidersPerColumn;// Calculate the column index
+            int rowIndex = i % slidersPerColumn;
 
-            float xOffset = rowIndex * 4f; // Horizontal spacing between columns
-            float yOffset = -columnIndex * 0.66f; // Vertical spacing between rows
+            float xOffset = columnIndex * 4f; // Horizontal spacing between columns
+            float yOffset = -rowIndex * 0.66f; // Vertical spacing between rows
 
             go.transform.localPosition = new Vector3(xOffset, yOffset, 0);
             i++;
