@@ -60,15 +60,14 @@ public class InstrumentOverrideArea : MonoBehaviour
                 Vector3 targetPosition = hit.point;
                 // The cursor eases toward the hit point, but the override below uses the raw hit
                 // point.
-                Vector3 newCursorPosition = new Vector3(targetPosition.x, targetPosition.y, targetPosition.z);
                 // Smoothly move the cursor to the new position
-                cursor.position = Vector3.Lerp(cursor.position, newCursorPosition, Time.deltaTime * smoothingSpeed);
+                cursor.position = Vector3.Lerp(cursor.position, targetPosition, Time.deltaTime * smoothingSpeed);
 
                 // Calculate normalized position on the quad
-                float normalizedX = Mathf.InverseLerp(quadMax.z, quadMin.z, newCursorPosition.z);
+                float normalizedX = Mathf.InverseLerp(quadMax.z, quadMin.z, targetPosition.z);
                 // X comes from world z, reversed: quadMax.z gives 0 and quadMin.z gives 1.
                 // InverseLerp clamps to 0–1, and bounds are captured once at Start.
-                float normalizedY = Mathf.InverseLerp(quadMin.y, quadMax.y, newCursorPosition.y);
+                float normalizedY = Mathf.InverseLerp(quadMin.y, quadMax.y, targetPosition.y);
 
                 Theme.InstrumentOverride(overridables[0], normalizedX, normalizedY, 1.0f);
             }

@@ -58,14 +58,13 @@ public class ReactionalPianoVisualizer : MonoBehaviour
         // For example, pitch 60 with offset 21 lights key 39. Out-of-range keys fold by octaves;
         // a note that no octave of a short keyboard holds is dropped.
         var key =  (int)pitch- offset;
-        var inst = sink;
 
         while (key < 0) key += 12;
         while (key > keys.Length - 1) key -= 12;
         if (key < 0) return;
 
 
-        StartCoroutine(Pulse(key, inst));
+        StartCoroutine(Pulse(key, sink));
     }
 
     // --------------------------------------------------

@@ -142,12 +142,12 @@ public class SimulateJump : MonoBehaviour
             cosmeticBeatDivisor = 1;
         }
         
-         var beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat((float)cosmeticBeatDivisor, 0f));
+         var beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f));
          // If the target is under 0.1 s away, aim one beat further. Otherwise the ratio below
          // would be tiny and the time scale huge.
          if (beatsToPlay < 0.1f)
          {
-                 beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat((float)cosmeticBeatDivisor, 0f) + 1);
+                 beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f) + 1);
          }
          
         // Ratio of beat-aligned time to predicted airtime. For example, 0.9 s / 0.6 s = 1.5,

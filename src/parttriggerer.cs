@@ -27,8 +27,8 @@ public class parttriggerer : MonoBehaviour
             if (name.Contains("part:"))
             {
                 // The text after "part:" becomes the label, e.g. "part:drums" gives "drums".
-                var ins = name.Split("part:")[1]; ;
-                GameObject o = (GameObject)Instantiate(triggerPrefab);
+                var ins = name.Split("part:")[1];
+                GameObject o = Instantiate(triggerPrefab);
                 parttrigger t = o.GetComponent< parttrigger>();
                 t.partName = name;
                 t.text.text = ins;
