@@ -25,10 +25,10 @@ public class PlaylistControl : MonoBehaviour
 
     private void Start()
     {
-        StartCoroutine(StartDelay());
+        StartCoroutine(RecolorOnBeat());
     }
 
-    private IEnumerator StartDelay() {
+    private IEnumerator RecolorOnBeat() {
         while (true) {
             // Recolours once per beat, only while playing, for as long as the object is active.
             yield return new MusicSystem.WaitForNextBeat();

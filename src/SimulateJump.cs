@@ -142,22 +142,22 @@ public class SimulateJump : MonoBehaviour
             cosmeticBeatDivisor = 1;
         }
         
-         var beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f));
+         var secondsToBeat = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f));
          // If the target is under 0.1 s away, aim one beat further. Otherwise the ratio below
          // would be tiny and the time scale huge.
-         if (beatsToPlay < 0.1f)
+         if (secondsToBeat < 0.1f)
          {
-                 beatsToPlay = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f) + 1);
+                 secondsToBeat = MusicSystem.BeatsToSeconds(MusicSystem.GetTimeToBeat(cosmeticBeatDivisor, 0f) + 1);
          }
          
         // Ratio of beat-aligned time to predicted airtime. For example, 0.9 s / 0.6 s = 1.5,
         // giving a time scale of about 0.67.
-        var differenceFromArc = beatsToPlay /timeToLand;
+        var differenceFromArc = secondsToBeat /timeToLand;
 
         // A newer jump takes over the time scale, so the older scaler mustn't reset it.
         if (timeScaler != null) StopCoroutine(timeScaler);
-        timeScaler = StartCoroutine(TimeScaler(differenceFromArc, beatsToPlay));
-        StartCoroutine(TextTimer(beatsToPlay));
+        timeScaler = StartCoroutine(TimeScaler(differenceFromArc, secondsToBeat));
+        StartCoroutine(TextTimer(secondsToBeat));
     }
 
     /// <summary>
@@ -166,11 +166,11 @@ public class SimulateJump : MonoBehaviour
     /// </summary>
     IEnumerator TimeScaler(float scaledDiff, float resetTime)
     {
-        var scaleThing = 1f / scaledDiff;
-        Time.timeScale = scaleThing;
+        var scale = 1f / scaledDiff;
+        Time.timeScale = scale;
         // The physics step scales with timeScale, e.g. 0.5 gives 0.01 s, keeping physics updates
         // per real second constant.
-        Time.fixedDeltaTime = scaleThing * 0.02f;
+        Time.fixedDeltaTime = scale * 0.02f;
         yield return new WaitForSecondsRealtime(resetTime);
         Time.timeScale = 1f;
         Time.fixedDeltaTime = 0.02f;

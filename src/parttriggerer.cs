@@ -9,10 +9,10 @@ public class parttriggerer : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(StartR());
+        StartCoroutine(SpawnTriggers());
 
     }
-    IEnumerator StartR()
+    IEnumerator SpawnTriggers()
     {
         // Controls are read after a fixed four-second delay; playback readiness isn't checked.
         yield return new WaitForSeconds(4.0f);
