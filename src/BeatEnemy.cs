@@ -12,7 +12,7 @@ public class BeatEnemy : MonoBehaviour
     private int health = 10;
     private float startBeat;
     private GameObject player;
-    private Vector3 startPosition; // Updated to store the start position
+    private Vector3 startPosition;
     private Vector3 endPosition;
 
     private List<GameObject> boxes = new List<GameObject>();
